@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//The state object of the game level
+public class GameScene : GameStateObject {
+}
