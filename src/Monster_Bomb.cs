@@ -14,6 +14,7 @@ public class Monster_Bomb : Monster {
 	public override void Die ()
 	{
 		Instantiate(explosion, transform.position, Quaternion.identity);
+		parentDispatcher.RemoveMonster(id);
 		parentDispatcher.KillAll();
 		Destroy(gameObject);
 	}

@@ -31,7 +31,7 @@ public class GameTests {
 	}
 
 	static T First<T>() where T : Monster {
-		return Levels.Monsters().OfType<T>().First();
+		return Levels.Monsters().OfType<T>().FirstOrDefault();
 	}
 
 	// As the physics engine tells a contact with the viking.
@@ -189,6 +189,21 @@ public class GameTests {
 		Touch(baneling);
 		Assert.Equal(4, viking.health);
 		Assert.False(baneling);
+	}
+
+	[Fact]
+	public void ABombsDeathKillsEveryOtherMonster() {
+		Level("Bomb", "Eye");
+		Prefab("Bomb").GetComponent<Monster>().maxCount = 2;
+		for (int i = 0; i < 300 && !(Levels.Monsters().Count(m => m is Monster_Bomb) == 2 && First<Monster_Eye>()); i++)
+			Levels.Step(0);
+		Levels.Step(0);
+		Monster bomb = First<Monster_Bomb>();
+		bomb.Hurt(1);
+		Assert.Empty(Levels.Monsters());
+		Assert.Equal(2, Scene("Explosion").Count);
+		Assert.False(bomb);
+		Run(1);
 	}
 
 	[Fact]
