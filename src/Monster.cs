@@ -105,14 +105,14 @@ public class Monster : MonoBehaviour
 				int value = (int) ((Game.viking.heightCurrent/10/100 + cost*10) * Game.moneyRate);
 
 				GameObject money;
-				for (int i = 0; i < value - value/100*100 - value/20*20; i++) {
+				for (int i = 0; i < value%20; i++) {
 					money = (GameObject)Instantiate(Game.instance.pickupCoin0, transform.position + new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f), 0), Quaternion.identity);
 
 					money.rigidbody2D.AddForce((money.transform.position - transform.position)*150);
 					PickUp pup = money.GetComponent<PickUp>();
 					pup.type = PickUp.TYPE.COIN0;
 				}
-				for (int i = 0; i < value/20; i++) {
+				for (int i = 0; i < value%100/20; i++) {
 					money = (GameObject)Instantiate(Game.instance.pickupCoin1, transform.position + new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f), 0), Quaternion.identity);
 
 					money.rigidbody2D.AddForce((money.transform.position - transform.position)*150);

@@ -178,6 +178,37 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void KillsDropPickupsWithinTheirDelays() {
+		Level("Eye");
+		int[] chances = { Game.quadChance, Game.spreadChance, Game.moneyChance };
+		float moneyRate = Game.moneyRate;
+		Game.quadChance = Game.spreadChance = Game.moneyChance = 101;
+		Game.moneyRate = 4.5f;
+		Monster.quadDelay = Monster.spreadDelay = 0;
+		try {
+			Run(1);
+			First<Monster_Eye>().Hurt(1);
+			First<Monster_Eye>().Hurt(1);
+			Run(1);
+			First<Monster_Eye>().Hurt(1);
+			Assert.Single(Scene("PickupQuad"));
+			Assert.Single(Scene("PickupSpread"));
+			// a value of 135: one coin of 100, one of 20 and 15 of 1
+			Assert.Equal(15, Scene("Coin0").Count);
+			Assert.Equal(PickUp.TYPE.COIN1, Scene("Coin1").Single().GetComponent<PickUp>().type);
+			Assert.Equal(PickUp.TYPE.COIN2, Scene("Coin2").Single().GetComponent<PickUp>().type);
+			Run(Game.quadDelay);
+			First<Monster_Eye>().Hurt(1);
+			Assert.Equal(2, Scene("PickupQuad").Count);
+		} finally {
+			Game.quadChance = chances[0];
+			Game.spreadChance = chances[1];
+			Game.moneyChance = chances[2];
+			Game.moneyRate = moneyRate;
+		}
+	}
+
+	[Fact]
 	public void BanelingWeavesUpAndDiesOnTheViking() {
 		Viking viking = Level("Baneling");
 		Run(1);
