@@ -242,7 +242,7 @@ namespace UnityEngine {
 
 		public static int Range(int min, int max) { return random.Next(min, max); }
 
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + (float)(random.Next(int.MaxValue) / (double)(int.MaxValue - 1)) * (max - min); }
 	}
 
 	public class LayerMask {
