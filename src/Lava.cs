@@ -41,7 +41,7 @@ public class Lava : MonoBehaviour {
 				if (lavaStrength < 0)
 					lavaStrength = 0;
 			}
-			if (transform.position.y < 14)
+			if (-4+11*lavaStrength < 14)
 				transform.position = new Vector3(0, -4+11*lavaStrength, -3);
 
 			if (detailsActive) {
@@ -53,7 +53,7 @@ public class Lava : MonoBehaviour {
 					clone.transform.parent = transform;
 					clone.transform.localScale *= Random.Range(0.7f, 0.9f);
 					if (Random.Range(0, 2) > 0) {
-						clone.transform.localScale = new Vector3(-1, clone.transform.localScale.y, clone.transform.localScale.z);
+						clone.transform.localScale = new Vector3(-clone.transform.localScale.x, clone.transform.localScale.y, clone.transform.localScale.z);
 					}
 				}
 			}
@@ -66,6 +66,7 @@ public class Lava : MonoBehaviour {
 
 	public void Reset() {
 		transform.position = Vector3.up * -2;
+		lavaStrength = 0;
 	}
 
 	public List<GameObject> lavaObjects = new List<GameObject>();

@@ -98,6 +98,9 @@ public class GameTests {
 		Assert.True(lava.transform.position.y >= viking.transform.position.y - 0.7f);
 		lava.Reset();
 		Assert.Equal(-2, lava.transform.position.y);
+		viking.speedActual = Game.lavaSpeed[5] + 5;
+		Levels.Step(0);
+		Assert.True(lava.transform.position.y < -2);
 	}
 
 	[Fact]
