@@ -86,7 +86,7 @@ public class Monster : MonoBehaviour
 
 	protected STATE state;
 
-	private bool isDead;
+	protected bool isDead;
 
 	public virtual void Die() {
 		if (isDead) return;

@@ -13,6 +13,8 @@ public class Monster_Bomb : Monster {
 
 	public override void Die ()
 	{
+		if (isDead) return;
+		isDead = true;
 		Instantiate(explosion, transform.position, Quaternion.identity);
 		parentDispatcher.RemoveMonster(id);
 		parentDispatcher.KillAll();
