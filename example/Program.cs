@@ -197,7 +197,7 @@ public static class Levels {
 		Application.RunFrame(FrameTime);
 		Contacts();
 		hitTime += FrameTime;
-		if (hitsPerSecond > 0 && hitTime >= 1 / hitsPerSecond) {
+		while (hitsPerSecond > 0 && hitTime >= 1 / hitsPerSecond) {
 			hitTime -= 1 / hitsPerSecond;
 			Hit();
 		}
