@@ -49,10 +49,10 @@ public class Monster_SkullLauncher: Monster {
 	//anim trigger on event
 	public void Shoot() {
 		if(transform.localScale.x < 0) {
-			GameObject fly = (GameObject)Instantiate(projectileInverted, transform.position + new Vector3(0f, -2.0f, 0f), Quaternion.identity);
+			Instantiate(projectileInverted, transform.position + new Vector3(0f, -2.0f, 0f), Quaternion.identity);
 		}
 		else {
-			GameObject fly = (GameObject)Instantiate(projectile, transform.position + new Vector3(0f, -2.0f, 0f), Quaternion.identity);
+			Instantiate(projectile, transform.position + new Vector3(0f, -2.0f, 0f), Quaternion.identity);
 		}
 		if(audioAttack) {
 			AudioManager.PlaySound(audioAttack, transform.position);
